@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Goes back to menu 1.
+/// </summary>
+public class NoReviewButton : Button
+{
+	protected override void Start ()
+	{
+		isSelected = true;
+		base.Start ();
+	}
+
+	protected override void GetClicked ()
+	{
+		mm.GoToMenu (1, true);
+	}
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class RecordsButton : Button {
+
+	// Use this for initialization
+	protected override void Start () {
+		isSelected = false;
+		base.Start ();
+
+		// Unlockable slot 32 holds this button's state. The button stays hidden until the slot is
+		// 1.
+		if (tm.unlockableStates [32] != 1) {
+			ShowSelf(false);
+		}
+	}
+
+	protected override void GetUnlocked () {
+		base.GetUnlocked ();
+
+		// Saves the unlock so Start shows the button on later runs.
+		tm.SetUnlockableState (32, 1);
+	}
+
+	protected override void GetClicked () {
+		mm.SetInstructionState (0, true);
+
+		// The flag flips on every click, before base.GetClicked runs.
+		if (tm.showRecords) {
+			tm.showRecords = false;
+		} else {
+			tm.showRecords = true;
+		}
+		base.GetClicked ();
+		mm.DisplayInstruction (1, 2f);
+	}
+}
