@@ -130,10 +130,6 @@ public class TitleMaster : MonoBehaviour {
 		
 		
 		
-		// cue achievements on startup
-		if(Application.platform == RuntimePlatform.Android) {
-			CheckAchievements();
-		}
 		
 		
 		
@@ -159,7 +155,10 @@ public class TitleMaster : MonoBehaviour {
 		
 		InitGame();
 		
-		
+		// cue achievements on startup
+		if(Application.platform == RuntimePlatform.Android) {
+			CheckAchievements();
+		}
 		
 
 		

@@ -33,7 +33,7 @@ namespace UnityEngine {
 		internal static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 		internal static Vector3 Unscale(Vector3 a, Vector3 b) => new Vector3(Div(a.x, b.x), Div(a.y, b.y), Div(a.z, b.z));
 		static float Div(float a, float b) => b == 0f ? 0f : a / b;
-		public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
+		public override string ToString() => FormattableString.Invariant($"({x:F2}, {y:F2}, {z:F2})");
 	}
 
 	public struct Quaternion {
@@ -94,7 +94,7 @@ namespace UnityEngine {
 		public static bool operator !=(Color p, Color q) => !(p == q);
 		public override bool Equals(object o) => o is Color c && this == c;
 		public override int GetHashCode() => (r, g, b, a).GetHashCode();
-		public override string ToString() => $"{r:F2},{g:F2},{b:F2},{a:F2}";
+		public override string ToString() => FormattableString.Invariant($"{r:F2},{g:F2},{b:F2},{a:F2}");
 	}
 
 	public static class Mathf {

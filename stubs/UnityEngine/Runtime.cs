@@ -94,7 +94,7 @@ namespace UnityEngine {
 		public static Camera main => GameObject.Find("Main Camera")?.GetComponent<Camera>();
 		public Vector3 ScreenToWorldPoint(Vector3 p) => transform.position + new Vector3(
 			(p.x / Width * 2f - 1f) * orthographicSize * aspect, (p.y / Height * 2f - 1f) * orthographicSize, p.z);
-		internal Vector3 WorldToScreenPoint(Vector3 w) {
+		public Vector3 WorldToScreenPoint(Vector3 w) {
 			Vector3 d = w - transform.position;
 			return new Vector3((d.x / (orthographicSize * aspect) + 1f) * Width / 2f, (d.y / orthographicSize + 1f) * Height / 2f);
 		}
