@@ -51,7 +51,8 @@ public class Host {
 	}
 
 	void Frame() {
-		next = Math.Max(next, clock.Elapsed.TotalSeconds) + 1.0 / Application.targetFrameRate;
+		double now = clock.Elapsed.TotalSeconds;
+		next = (realTime ? Math.Max(next, now) : now) + 1.0 / Application.targetFrameRate;
 		Engine.Frame();
 		if (realTime || Engine.networkBusy) {
 			double left = next - clock.Elapsed.TotalSeconds;

@@ -8,7 +8,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading.Tasks;
+using System.Threading;
 
 namespace Stubs {
 	public class HighscoreServer {
@@ -20,9 +20,12 @@ namespace Stubs {
 
 		public HighscoreServer() {
 			listener.Start();
-			Task.Run(async () => {
-				while (true) _ = Task.Run(() => Serve(listener.AcceptTcpClient()));
-			});
+			new Thread(() => {
+				while (true) {
+					TcpClient client = listener.AcceptTcpClient();
+					new Thread(() => Serve(client)) { IsBackground = true }.Start();
+				}
+			}) { IsBackground = true }.Start();
 		}
 
 		void Serve(TcpClient client) {
