@@ -230,7 +230,7 @@ public static class Scenes {
 		map.phraseholderPrefab = Engine.MakePrefab(phrase);
 		map.negatronStarPrefab = Engine.MakePrefab(Image("NegatronStar").gameObject);
 
-		GameObject pause = Obj("PauseMenu");
+		GameObject pause = Obj("PauseMenu", null, 0f, -9f);
 		pause.AddComponent<Menu>();
 		Button<RetryButton>("RetryButton", pause, 0f, -2.5f, "RETRY", 0.4f);
 		Button<BackToTitleButton>("BackToTitleButton", pause, 0f, 0.5f, "LEVEL\nSELECT", 0.15f);
