@@ -235,6 +235,7 @@ public static class Scenes {
 		Button<RetryButton>("RetryButton", pause, 0f, -2.5f, "RETRY", 0.4f);
 		Button<BackToTitleButton>("BackToTitleButton", pause, 0f, 0.5f, "LEVEL\nSELECT", 0.15f);
 
+		Image("PauseButton", null, 2.4f, 4.6f, 0.3f).gameObject.AddComponent<PauseButton>();
 		if (!tutorial) {
 			GameObject fps = Obj("FPSDisplay", null, 0f, -4.8f);
 			fps.AddComponent<Text>();

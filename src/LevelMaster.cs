@@ -187,6 +187,15 @@ public class LevelMaster : MonoBehaviour {
 	}
 	public void PauseGame(bool pause)
 	{
+		paused = pause;
+		// The scroll is held while paused and goes on at the level's speed.
+		scrollSpeed = pause ? 0f : tm.scrollSpeed;
+		if (pause) {
+			GameObject.Find ("RetryButton").GetComponent<RetryButton>().ActAsResume ();
+			pauseMenu.dest = Vector3.zero;
+		} else {
+			pauseMenu.dest = new Vector3 (0, -9f, 0);
+		}
 	}
 	public void SwitchColors()
 	{

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Achievement ID strings to pass to the game-services calls. Refer to these constant names rather
-/// than copying the literal values.
+/// Pauses the level when tapped while the player is alive and the scroll is running.
 /// </summary>
 public class PauseButton : MonoBehaviour {
 	void Start () {
@@ -10,6 +9,10 @@ public class PauseButton : MonoBehaviour {
 	}
 
 	void OnMouseDown() {
+		LevelMaster lm = GameObject.Find("LevelMaster").GetComponent<LevelMaster>();
+		if (lm.pc.hp > 0 && !lm.paused && lm.scrollSpeed > 0f) {
+			lm.PauseGame(true);
+		}
 	}
 		
 }
