@@ -167,10 +167,10 @@ public static class Scenes {
 
 		GameObject records = menus[MenuMaster.MENU_RECORDS] = Menu("RecordsMenu", mmObj);
 		Image("RecordsPanel", records, 0f, 0.5f);
-		Button<RecordsChangeLevelButton>("RecordsChangeLevelButton", records, -2f, -2.5f, "<").direction = -1;
-		Button<RecordsChangeLevelButton>("RecordsChangeLevelButton", records, 2f, -2.5f, ">").direction = 1;
-		Button<RecordsScrollButton>("RecordsScrollButton", records, -2f, -3.6f, "UP").direction = -1;
-		Button<RecordsScrollButton>("RecordsScrollButton", records, 2f, -3.6f, "DOWN").direction = 1;
+		Button<RecordsChangeLevelButton>("RecordsLevelDownButton", records, -2f, -2.5f, "<").direction = -1;
+		Button<RecordsChangeLevelButton>("RecordsLevelUpButton", records, 2f, -2.5f, ">").direction = 1;
+		Button<RecordsScrollButton>("RecordsScrollUpButton", records, -2f, -3.6f, "UP").direction = -1;
+		Button<RecordsScrollButton>("RecordsScrollDownButton", records, 2f, -3.6f, "DOWN").direction = 1;
 		Button<CloseRecordsButton>("CloseRecordsButton", records, 0f, -4.3f, "CLOSE");
 
 		GameObject review = menus[MenuMaster.MENU_REVIEW] = Menu("ReviewMenu", mmObj);

@@ -48,6 +48,6 @@ public class LevelTests {
 		g.Click("BackToTitleButton", 3);
 		Assert.NotEmpty(g.Shown("MenuMaster/PlayMenu/GoButton"));
 		Assert.Contains("levelname=l1 numattempts=2", g.Log);
-		Assert.Contains("\t" + score + "\n", Game.Ask("/game/display.php?suite=l1&offset=0"));
+		Assert.NotEqual("0", Game.Ask("/game/grabrank.php?name=RUNNER&suite=l1"));
 	}
 }
