@@ -1044,14 +1044,18 @@ public class TitleMaster : MonoBehaviour {
 		messageFlashTime = 0f;
 		messageDelayTime = 0f; // reset flash overwrite	
 		
+		string hiding = messageText.text;
 		// wait for flash to disappear or file gets rewritten too early
 		yield return new WaitForSeconds(0.1f);
 		
-		messageText.gameObject.SetActive(false);
-		
-		// Clearing the text lets the next DisplayMessage with the same string through the repeat
-		// check.
-		messageText.text = null;
+		// A new message displayed during the wait stays.
+		if (messageText.text == hiding) {
+			messageText.gameObject.SetActive(false);
+			
+			// Clearing the text lets the next DisplayMessage with the same string through the repeat
+			// check.
+			messageText.text = null;
+		}
 	}
 
 	void Update() {
