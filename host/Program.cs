@@ -18,13 +18,17 @@ public class Host {
 		this.realTime = realTime;
 		Scenes.Register();
 		Engine.Reset();
-		Engine.LoadFirstScene();
+		Engine.Load(0);
 	}
 
 	public static void Main(string[] args) {
 		if (args.Length > 0 && args[0] == "--highscore-server") {
 			Console.WriteLine(new Stubs.HighscoreServer().Port);
 			Thread.Sleep(Timeout.Infinite);
+		}
+		if (args.Length > 0 && args[0] == "--level-design-example") {
+			foreach (string particle in Example.Run()) Console.WriteLine(particle);
+			return;
 		}
 		var host = new Host(true);
 		string line;

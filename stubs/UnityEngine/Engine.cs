@@ -42,9 +42,8 @@ namespace UnityEngine {
 			Soomla.Store.SoomlaStore.Reset();
 		}
 
-		public static void LoadFirstScene() => Load(0);
-
-		static void Load(int level) {
+		/// <summary>Loads a scene at once, as the engine does at start-up.</summary>
+		public static void Load(int level) {
 			foreach (GameObject g in objects.Where(g => g.transform.parent == null && !g.keep && !g.destroyed).ToList())
 				DestroyNow(g);
 			Application.loadedLevel = level;
