@@ -54,7 +54,7 @@ public sealed class Game : IDisposable {
 				host.Release();
 				Wait(1f / 60f);
 			}
-			if (next != null) host.Touch(next.transform.position.x, -3.5f);
+			host.Touch(next != null ? next.transform.position.x : lm.pc.transform.position.x, -3.5f);
 			Wait(2f / 60f);
 		}
 	}
