@@ -23,7 +23,7 @@ public class Host {
 
 	public static void Main(string[] args) {
 		if (args.Length > 0 && args[0] == "--highscore-server") {
-			Console.WriteLine(new Stubs.HighscoreServer().Port);
+			System.IO.File.WriteAllText(args[1], new Stubs.HighscoreServer().Port.ToString());
 			Thread.Sleep(Timeout.Infinite);
 		}
 		if (args.Length > 0 && args[0] == "--level-design-example") {
