@@ -33,7 +33,6 @@ namespace UnityEngine {
 		internal static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 		internal static Vector3 Unscale(Vector3 a, Vector3 b) => new Vector3(Div(a.x, b.x), Div(a.y, b.y), Div(a.z, b.z));
 		static float Div(float a, float b) => b == 0f ? 0f : a / b;
-		public override string ToString() => FormattableString.Invariant($"({x:F2}, {y:F2}, {z:F2})");
 	}
 
 	public struct Quaternion {

@@ -171,9 +171,7 @@ namespace UnityEngine {
 		public void SetPixel(int x, int y, Color c) => pixels[y * width + x] = c;
 	}
 
-	public class YieldInstruction { }
-
-	public sealed class WaitForSeconds : YieldInstruction {
+	public sealed class WaitForSeconds {
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) => this.seconds = seconds;
 	}
