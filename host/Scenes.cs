@@ -52,8 +52,9 @@ public static class Scenes {
 
 	static void Camera() {
 		blank = new Sprite { name = "blank" };
-		Obj("Main Camera").transform.position = new Vector3(0f, 0f, -10f);
-		GameObject.Find("Main Camera").AddComponent<UnityEngine.Camera>();
+		GameObject camera = Obj("Main Camera");
+		camera.transform.position = new Vector3(0f, 0f, -10f);
+		camera.AddComponent<UnityEngine.Camera>();
 	}
 
 	static void Logo() {

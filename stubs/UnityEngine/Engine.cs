@@ -142,10 +142,10 @@ namespace UnityEngine {
 			var copy = new GameObject(o.name) { active = o.active };
 			map[o] = copy;
 			map[o.transform] = copy.transform;
+			copy.transform.parent = parent;
 			copy.transform.localPosition = o.transform.localPosition;
 			copy.transform.localRotation = o.transform.localRotation;
 			copy.transform.localScale = o.transform.localScale;
-			if (parent != null) { copy.transform.parent = parent; copy.transform.localPosition = o.transform.localPosition; copy.transform.localRotation = o.transform.localRotation; copy.transform.localScale = o.transform.localScale; }
 			foreach (Component c in o.components.Where(c => !(c is Transform))) {
 				var cc = (Component)Activator.CreateInstance(c.GetType());
 				if (c is Behaviour b) ((Behaviour)cc).enabled = b.enabled;
