@@ -147,7 +147,7 @@ public static class Scenes {
 		Button<BackToTitleMenuButton>("BackToTitleMenuButton", options, 0f, -3.4f, "BACK");
 
 		GameObject clear = menus[MenuMaster.MENU_CLEAR] = Menu("ClearDataMenu", mmObj);
-		Label("ClearDataText", clear, 0f, 2f, "CLEAR ALL DATA?");
+		Label("ClearDataText", clear, 0f, 2f, "CLEAR ALL DATA?").gameObject.AddComponent<PermanentText>();
 		Button<YesClearButton>("YesClearButton", clear, -1f, 0f, "YES");
 		Button<NoClearButton>("NoClearButton", clear, 1f, 0f, "NO");
 
@@ -161,10 +161,10 @@ public static class Scenes {
 
 		menus[MenuMaster.MENU_TUTORIAL] = Menu("TutorialMenu", mmObj);
 		GameObject noConnection = menus[MenuMaster.MENU_NOCONNECTION] = Menu("NoConnectionMenu", mmObj);
-		Label("NoConnectionText", noConnection, 0f, 2f, "NO CONNECTION");
+		Label("NoConnectionText", noConnection, 0f, 2f, "NO CONNECTION").gameObject.AddComponent<PermanentText>();
 		Button<NoConnectionRetryButton>("NoConnectionRetryButton", noConnection, -1f, 0f, "RETRY");
 		Button<NoConnectionContinueButton>("NoConnectionContinueButton", noConnection, 1f, 0f, "CONTINUE");
-		Label("TestConnectionText", menus[MenuMaster.MENU_TESTCONNECTION] = Menu("TestConnectionMenu", mmObj), 0f, 0f, "CONNECTING...");
+		Label("TestConnectionText", menus[MenuMaster.MENU_TESTCONNECTION] = Menu("TestConnectionMenu", mmObj), 0f, 0f, "CONNECTING...").gameObject.AddComponent<PermanentText>();
 
 		GameObject records = menus[MenuMaster.MENU_RECORDS] = Menu("RecordsMenu", mmObj);
 		Image("RecordsPanel", records, 0f, 0.5f);
@@ -175,7 +175,7 @@ public static class Scenes {
 		Button<CloseRecordsButton>("CloseRecordsButton", records, 0f, -4.3f, "CLOSE");
 
 		GameObject review = menus[MenuMaster.MENU_REVIEW] = Menu("ReviewMenu", mmObj);
-		Label("ReviewText", review, 0f, 2f, "ENJOYING THE GAME?\nPLEASE REVIEW IT");
+		Label("ReviewText", review, 0f, 2f, "ENJOYING THE GAME?\nPLEASE REVIEW IT").gameObject.AddComponent<PermanentText>();
 		Button<YesReviewButton>("YesReviewButton", review, -1f, 0f, "YES");
 		Button<NoReviewButton>("NoReviewButton", review, 1f, 0f, "NO");
 
@@ -184,7 +184,7 @@ public static class Scenes {
 		Button<GoogleSignInButton>("GoogleSignInButton", google, 0f, 0.5f, "SIGN IN");
 		Button<GoogleAchievementsButton>("GoogleAchievementsButton", google, 0f, -1f, "ACHIEVEMENTS");
 		Button<BackToTitleMenuButton>("BackToTitleMenuButton", google, 0f, -3f, "BACK");
-		Label("RemoveAdsText", menus[MenuMaster.MENU_REMOVEADS] = Menu("RemoveAdsMenu", mmObj), 0f, 0f, "PLEASE WAIT...");
+		Label("RemoveAdsText", menus[MenuMaster.MENU_REMOVEADS] = Menu("RemoveAdsMenu", mmObj), 0f, 0f, "PLEASE WAIT...").gameObject.AddComponent<PermanentText>();
 
 		MenuMaster mm = mmObj.AddComponent<MenuMaster>();
 		mm.menuObjects = menus;

@@ -22,8 +22,9 @@ public class StartUpTests {
 
 	[Fact]
 	public void OfflineShowsNoConnectionMenuWithRetryAndContinue() {
-		using (var g = new Game("Username=PLAYER1\n", online: false)) {
+		using (var g = new Game("Username=PLAYER1\nCurrent Palette=1\n", online: false)) {
 			g.Wait(10);
+			Assert.Contains(g.Shown("MenuMaster/NoConnectionMenu/NoConnectionText"), l => l.Contains(" 0.00,1.00,0.00,1.00 "));
 			Assert.NotEmpty(g.Shown("MenuMaster/NoConnectionMenu/NoConnectionRetryButton"));
 			g.Click("NoConnectionRetryButton", 6);
 			Assert.NotEmpty(g.Shown("MenuMaster/NoConnectionMenu/NoConnectionRetryButton"));
