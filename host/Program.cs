@@ -66,7 +66,7 @@ public class Host {
 
 	/// <summary>Taps the active object: the finger goes down on it for one frame, then lifts.</summary>
 	public bool Click(string name) {
-		GameObject target = Engine.Live().Where(g => g.name == name && g.activeInHierarchy)
+		GameObject target = Engine.Active().Where(g => g.name == name)
 			.OrderBy(g => OnScreen(g.transform.position) ? 0 : 1).FirstOrDefault();
 		if (target == null) { Console.WriteLine("no active object " + name); return false; }
 		Input.Touch(Camera.main.WorldToScreenPoint(target.transform.position));
@@ -89,7 +89,7 @@ public class Host {
 	/// <summary>One line for each active text and each enabled sprite: path, world x,y, colour and text.</summary>
 	public static string Screen() {
 		var s = new StringBuilder();
-		foreach (GameObject g in Engine.Live().Where(g => g.activeInHierarchy)) {
+		foreach (GameObject g in Engine.Active()) {
 			Vector3 p = g.transform.position;
 			string at = Path(g.transform) + string.Format(CultureInfo.InvariantCulture, " {0:F2},{1:F2} ", p.x, p.y);
 			TextMesh t = g.GetComponent<TextMesh>();

@@ -21,8 +21,8 @@ namespace UnityEngine {
 		internal static int pendingLevel = -1;
 
 		internal static void Register(GameObject g) => objects.Add(g);
-		public static IEnumerable<GameObject> Live() => objects.Where(g => !g.destroyed && !g.dying && !g.prefab);
-		internal static IEnumerable<GameObject> Active() => Live().Where(g => g.activeInHierarchy);
+		internal static IEnumerable<GameObject> Live() => objects.Where(g => !g.destroyed && !g.dying && !g.prefab);
+		public static IEnumerable<GameObject> Active() => Live().Where(g => g.activeInHierarchy);
 
 		/// <summary>Takes an object built by host/ out of the scene: a prefab is never updated or found.</summary>
 		public static GameObject MakePrefab(GameObject g) {
