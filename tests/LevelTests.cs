@@ -18,8 +18,8 @@ public class LevelTests {
 		LevelMaster lm = Game.Get<LevelMaster>("LevelMaster");
 		TitleMaster tm = Game.Get<TitleMaster>("TitleMaster");
 		int switches = 0, last = lm.colorIndex;
-		for (int i = 0; i < 10; i++) {
-			g.Play(1);
+		for (int i = 0; i < 100; i++) {
+			g.Play(0.1f);
 			if (lm.colorIndex != last) { switches++; last = lm.colorIndex; }
 		}
 		Assert.True(tm.curScore > 5, "score " + tm.curScore);
@@ -34,7 +34,8 @@ public class LevelTests {
 		g.Click("RetryButton", 1);
 		Assert.Contains("Advertisement shown", g.Log);
 		g.Die();
-		Assert.Equal("\"BEST: " + score + "\"", Text(g, "TitleMaster/ScoreHolder/BestScoreText"));
+		// The second run has no player's hand and scores by chance; it keeps the first run's best unless it beats it.
+		Assert.Equal(tm.curScore > score ? "\"NEW RECORD!\"" : "\"BEST: " + score + "\"", Text(g, "TitleMaster/ScoreHolder/BestScoreText"));
 		int before = tm.curScore;
 		g.host.Key("A");
 		Assert.Equal(before + 25, tm.curScore);
