@@ -18,6 +18,7 @@ public static class Example {
 		bitmap.SetPixel(5, 0, new Color(0f, Half.r, 0f));        // a lone green particle
 		bitmap.SetPixel(3, 1, Half);                              // a lone red particle
 		bitmap.SetPixel(7, 2, new Color(Half.r, Half.r, Half.r)); // a grey pixel: a lone white (bonus) particle
+		bitmap.SetPixel(5, 3, new Color(1f, 1f, 0f));             // yellow: a green curve to the next point, one sample long
 		bitmap.SetPixel(2, 4, new Color(0f, 1f, 0f));             // a green line to the next point...
 		bitmap.SetPixel(8, 4, new Color(0f, Half.r, 0f));        // ...which is a lone green particle
 		bitmap.SetPixel(5, 5, new Color(0f, 0f, 1f));             // blue: the end of the sector
@@ -28,8 +29,9 @@ public static class Example {
 		parse.checkpointPrefab = map.negatronStarPrefab;
 
 		GameObject lineObj = new GameObject("SpawnLine");
-		lineObj.transform.position = new Vector3(0f, 3f);
+		lineObj.transform.position = new Vector3(1.5f, 3f);
 		SpawnLine line = lineObj.AddComponent<SpawnLine>();
+		line.centerResults = true;
 		line.count = 5;
 		line.color = 1;
 		line.spacing = 0.7f;

@@ -88,13 +88,13 @@ public class ParseMap : MonoBehaviour
 		float dist = Vector3.Distance (start, end);
 		float expectedNum = dist / CURVESAMPLESPACING;
 		// Samples a cubic Hermite curve from start to end, with c and d as tangents. u runs 0..1
-		// over n samples, so n must be at least 2; with n of 1 it becomes 0/0.
+		// over n samples; a single sample sits at the start.
 		int n = ((int)(expectedNum+1))-1;
 
 		Vector3 p;
 		float u;
 		for (int i = 0; i < n; i++) {
-			u = ((float)i)/(((float)n)-1f);
+			u = n > 1 ? ((float)i)/(((float)n)-1f) : 0f;
 			float uu = u * u;
 			float uuu = u * u * u;
 			p = (2 * uuu - 3 * uu + 1) * a  + (uuu - 2 * uu + u) * c + (-2 * uuu + 3 * uu ) * b + (uuu- uu) * d;
@@ -275,8 +275,12 @@ public class ParseMap : MonoBehaviour
 			if (gtype [i] == TYPE_SINGLE)
 				SpawnParticle (g[i], COLOR_NEG);
 			 
-			if (gtype[i] == TYPE_LINE)
-				SpawnLine(g[i],g[i+1], COLOR_NEG);
+			if (gtype[i] == TYPE_LINE) {
+				int j = i + 1;
+				while (gtype[j] == TYPE_ENDSECTOR)
+					j++;
+				SpawnLine(g[i],g[j], COLOR_NEG);
+			}
 
 			if ( gtype[i] == TYPE_CURVE)
 			{

@@ -68,10 +68,11 @@ public class SpawnLine : MonoBehaviour {
 		{
 			print (leftEdge+ " " + rightEdge);
 			float center = (leftEdge+rightEdge)/2;
-			// Centring moves the parent so the midpoint of the extent sits at x = 0. The edges are
-			// not shifted to match, so the clamps below still test the edges as they were before
-			// centring.
-			transform.position = new Vector3 (-center, transform.position.y);
+			// Centring moves the parent so the midpoint of the extent sits at x = 0, and the edges
+			// move with it for the clamps below.
+			transform.position = new Vector3 (transform.position.x-center, transform.position.y, transform.position.z);
+			leftEdge -= center;
+			rightEdge -= center;
 		}
 		// Shifts the whole group inward when an edge goes past ±streamWidth; if both edges are
 		// out, both shifts apply.
