@@ -404,7 +404,7 @@ public class RecordsDisplay : MonoBehaviour {
 			print ("can't get scores");
 			//Again, just diplay the error if we're already displaying.
 			if (!currentlyDisplaying) {
-				loadingText.gameObject.SetActive(false);
+				loadingText.gameObject.SetActive(true);
 				loadingText.text = "CAN'T REACH SERVER.\nCHECK YOUR CONNECTION?";
 			}
 		}
@@ -417,11 +417,11 @@ public class RecordsDisplay : MonoBehaviour {
 				currentlyDisplaying = true;
 				
 				//Format it into the current content thing.
-				string[] textlist = GetScoresAttempt.text.Split(new string[]{"\n", "\t"},System.StringSplitOptions.RemoveEmptyEntries);
+				string[] textlist = GetScoresAttempt.text.Split(new string[]{"\n", "\t"},System.StringSplitOptions.None);
 				string[] Names = new string[ Mathf.FloorToInt( textlist.Length / 2 ) ];
 				string[] Scores = new string[Names.Length];
 				
-				for ( int i = 0; i < textlist.Length; i++ ) {
+				for ( int i = 0; i < Names.Length * 2; i++ ) {
 					if( i % 2 == 0 ) {
 						Names[ Mathf.FloorToInt(i / 2) ] = textlist[ i ]; 
 					} else {

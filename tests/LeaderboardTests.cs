@@ -9,6 +9,7 @@ public class LeaderboardTests {
 	public void RecordsShowRankedRowsFlashTheOwnRowPageSwitchLevelAndClose() {
 		for (int i = 1; i <= 11; i++) Game.Ask("/game/addscore.php?name=BOARD" + i + "&score=" + (100 + i * 10) + "&suite=l5");
 		Game.Ask("/game/addscore.php?name=ME&score=155&suite=l5");
+		Game.Ask("/game/addscore.php?name=&score=90&suite=l5");
 		using var g = new Game("Username=ME\nOffered Tutorial=1\nUnlockable State 32=1\nCurrent Level=4\n");
 		g.Wait(10);
 		g.Click("PlayButton", 2);
@@ -27,7 +28,9 @@ public class LeaderboardTests {
 		Assert.Equal("\"1.\"", Row(g, "rankText-0"));
 		Assert.Equal("\"BOARD11\"", Row(g, "nameText-0"));
 		g.Click("RecordsScrollDownButton", 2);
-		Assert.Equal("\"3.\"", Row(g, "rankText-0"));
+		Assert.Equal("\"4.\"", Row(g, "rankText-0"));
+		Assert.Equal("\"90\"", Row(g, "scoreText-9"));
+		Assert.Equal("\"\"", Row(g, "nameText-9"));
 		g.Click("RecordsLevelUpButton", 2);
 		Assert.Equal("\"LEVEL 6\"", Row(g, "suiteNameText"));
 		Assert.Null(Row(g, "rankText-0"));
