@@ -499,7 +499,8 @@ public class TitleMaster : MonoBehaviour {
 
 		InitGame();
 
-		AssignUsername(uNameBuffer); // restore username
+		if (uNameBuffer != null)
+			AssignUsername(uNameBuffer); // restore username
 
 		UpdateTextColor();
 		stm.RecolorStreamers(false); // livetogo false

@@ -74,5 +74,13 @@ public class MenuTests {
 			foreach (string gone in new[] { "Current Level", "Current Palette", "Current Mode", "LevelScore", "Unlockable State 21" })
 				Assert.DoesNotContain(gone, g.Prefs);
 		}
+		using (var g = new Game(online: false)) {
+			g.Wait(10);
+			g.Click("NoConnectionContinueButton", 3);
+			g.Click("OptionsButton", 1);
+			g.Click("ClearDataButton");
+			g.Click("YesClearButton", 4);
+			Assert.DoesNotContain("Username", g.Prefs);
+		}
 	}
 }
