@@ -49,9 +49,12 @@ public class HUDFPS : MonoBehaviour
 	}
 	void OnDestroy()
 	{
-		// send analytics
-		tm.sm.analyticsAvgFPS = sumfps / sumfpscount;
-		tm.sm.analyticsLowFPS = lowfps;
+		// send analytics, once an interval has been measured
+		if (sumfpscount > 0)
+		{
+			tm.sm.analyticsAvgFPS = sumfps / sumfpscount;
+			tm.sm.analyticsLowFPS = lowfps;
+		}
 	}
 	void Update()
 	{

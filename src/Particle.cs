@@ -146,7 +146,7 @@ public class Particle : MonoBehaviour {
 		}
 
 		// 480 degrees is one full turn plus 120, so a colour change shows as a spin.
-		destAngle = baseColor*480;
+		destAngle = curColor*480;
 		curAngle = destAngle;
 		transform.localEulerAngles = new Vector3(0, 0, curAngle);
 

@@ -45,7 +45,7 @@ public class TitleIntroAnim : MonoBehaviour {
             if (bgFill.transform.position.x > 0) {
                 StartCoroutine(TurnOff());
             }
-            if (Input.GetMouseButtonDown(0)) {
+            else if (Input.GetMouseButtonDown(0)) {
                 StartCoroutine(TurnOff());
             }
         }
