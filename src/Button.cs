@@ -210,10 +210,10 @@ public class Button : MonoBehaviour {
 		curAngle = Mathf.Lerp(curAngle, destAngle, 10f*Time.deltaTime);
 		bs.transform.localEulerAngles = new Vector3(0f,0f,curAngle);
 		
-		float m_curSpeed = mum.BeatLength(4f);
+		float beatLength = mum.BeatLength(4f);
 		float beat = mum.fastQuantize4;
 		// Example: fastQuantize4 0.25 and BeatLength 0.5 add 0.03125 to the scale.
-		float beatMult = beat / m_curSpeed / 16f;
+		float beatMult = beat / beatLength / 16f;
 		bs.transform.localScale = new Vector3(baseSize + beatMult, baseSize + beatMult, 1f);
 	}
 }

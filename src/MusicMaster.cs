@@ -378,17 +378,17 @@ public class MusicMaster : MonoBehaviour {
 
 		intstep *= measuresPerLoop;
 
-		float integer = musicLoop.clip.length / intstep;
-		float newTime = Mathf.Ceil(musicLoop.time / integer);
-		return integer*newTime - musicLoop.time;
+		float stepLength = musicLoop.clip.length / intstep;
+		float nextStep = Mathf.Ceil(musicLoop.time / stepLength);
+		return stepLength*nextStep - musicLoop.time;
 	}
 
 	public float BeatLength(float intstep){
 
 		intstep *= measuresPerLoop;
 
-		float integer = musicLoop.clip.length / intstep;
-		return integer;
+		float stepLength = musicLoop.clip.length / intstep;
+		return stepLength;
 	}
 
 

@@ -69,12 +69,9 @@ public class Node : MonoBehaviour
 	}
 
 
-	/// <summary>
-	/// The parameter value becomes unlocked as it is. true means unlocked.
-	/// </summary>
-	public void SetUnlock(bool isLocked)
+	public void SetUnlock(bool isUnlocked)
 	{
-		unlocked = isLocked;
+		unlocked = isUnlocked;
 		UpdateColor ();
 	}
 

@@ -42,8 +42,8 @@ public class NodeButton : Button
 			// of 0.1 puts nodes 36 degrees apart.
 			float theta = -i * Mathf.PI * 2f * nodeSpacing + nodeAngle;
 			Vector3 offset = new Vector3 (radius * Mathf.Cos (theta), radius * Mathf.Sin (theta));
-			GameObject node0Object = (GameObject)Instantiate (nodeObj, transform.position + offset, transform.rotation);
-			nodes [i] = node0Object.GetComponent<Node> ();
+			GameObject nodeObject = (GameObject)Instantiate (nodeObj, transform.position + offset, transform.rotation);
+			nodes [i] = nodeObject.GetComponent<Node> ();
 			nodes [i].transform.parent = transform;
 			nodes [i].homePos = nodes [i].transform.localPosition;
 			// Node scale is relative to a dial scale of 0.13. A dial at 0.26 makes nodes twice as
@@ -251,15 +251,15 @@ SetNodeLocks();
 			{
 				// Only nodes closer than half the selected size count as hit. The nearest of them
 				// is chosen.
-				float minSqDist = nodes[0].selSize.x / 2f;
+				float minDist = nodes[0].selSize.x / 2f;
 				int closest = -1;
 				for (int i = 0; i < nodeCount; i++)
 				{
 					float tempDist = (touchPos - nodes [i].transform.position).magnitude;
-					if (tempDist < minSqDist)
+					if (tempDist < minDist)
 					{
 						closest = i;
-						minSqDist = tempDist;
+						minDist = tempDist;
 					}
 				}
 				if (closest != -1)

@@ -14,11 +14,7 @@ public class TutorialMaster : MonoBehaviour {
 	private bool readyToProceed = false;
 	private bool retryStep = false;
 	
-	/// <summary>
-	/// The last step index is 7, which equals this count, so the loop in Tutorial runs while step
-	/// &lt; STEP_COUNT+1 to cover all 8 steps.
-	/// </summary>
-	private const int STEP_COUNT = 7;
+	private const int LAST_STEP = 7;
 	private const int STEP_TOUCHSCREEN = 0;
 	private const int STEP_JUMP = 1;
 	private const int STEP_CATCHPARTICLE = 2;
@@ -181,7 +177,7 @@ public class TutorialMaster : MonoBehaviour {
 	/// step unchanged, so RunStep spawns the same layout again.
 	/// </summary>
 	IEnumerator Tutorial(){
-		while(step < STEP_COUNT+1){
+		while(step < LAST_STEP+1){
 			proceed = false;
 			readyToProceed = false;
 			retryStep = false;
