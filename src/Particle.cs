@@ -80,8 +80,8 @@ public class Particle : MonoBehaviour {
 		
 		// The particle's pitch clips are copied once here, so a pooled particle keeps the ones
 		// current when it was created.
-		sounds[SOUND_COLLECT].volume = 0.2f;
-		sounds[SOUND_BONUS].volume = BASE_FLASH_TIME;
+		sounds[1].volume = 0.2f;
+		sounds[2].volume = 0.1f;
 
 		soundClips[0] = mum.particleSamples[0];
 		soundClips[1] = mum.particleSamples[1];
@@ -381,7 +381,7 @@ public class Particle : MonoBehaviour {
 
 			}
 
-			curAngle = Mathf.Lerp(curAngle, destAngle, SHRINK_SPEED*Time.deltaTime);
+			curAngle = Mathf.Lerp(curAngle, destAngle, 10f*Time.deltaTime);
 			transform.localEulerAngles = new Vector3(0, 0, curAngle);
 
 			// Makes the token swell at each quarter step and shrink toward the next, by at most

@@ -1063,7 +1063,7 @@ public class TitleMaster : MonoBehaviour {
 		
 		// DEV KEYS
 		if (Input.GetKeyDown(KeyCode.A)) {
-			curScore += UL_COLORNODE6;
+			curScore += 25;
 		}
 		
 		if (Input.GetKeyDown(KeyCode.P)) {
