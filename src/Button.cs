@@ -58,7 +58,7 @@ public class Button : MonoBehaviour {
 			glyph.transform.parent = transform;
 			glyph.transform.localScale = new Vector3(0.8f,0.8f,0.8f);
 			glyph.transform.position = transform.position;
-			glyphRenderer = glyph.AddComponent<SpriteRenderer>() as SpriteRenderer;
+			glyphRenderer = glyph.AddComponent<SpriteRenderer>();
 			glyphRenderer.sprite = glyphSprite;
 			glyphRenderer.sortingLayerName = "UI";
 			glyphRenderer.sortingOrder = 2;

@@ -64,8 +64,7 @@ public class HUDFPS : MonoBehaviour
 		++frames;
 		if (overrideFPS)
 		{
-			string format = overrideContents;
-			FPSdisplay.text = format;
+			FPSdisplay.text = overrideContents;
 		}
 		// Interval ended - update GUI text and start new interval
 		else if( timeleft <= 0.0 )

@@ -387,8 +387,7 @@ public class MusicMaster : MonoBehaviour {
 
 		intstep *= measuresPerLoop;
 
-		float stepLength = musicLoop.clip.length / intstep;
-		return stepLength;
+		return musicLoop.clip.length / intstep;
 	}
 
 
@@ -407,7 +406,7 @@ public class MusicMaster : MonoBehaviour {
 		// Multi-chord loops take the chord straight from the position in the clip, so the index
 		// wraps with the clip and never reaches chordDivisor.
 		if(multiChordLoop){
-		float timeFraction = ((float)musicLoop.time / (float)musicLoop.clip.length);
+		float timeFraction = musicLoop.time / musicLoop.clip.length;
 		float floatCounter = timeFraction*chordDivisor;
 		chordCount = (int)floatCounter;
 		}else{

@@ -70,7 +70,7 @@ public class ParseMap : MonoBehaviour
 		// uses.
 		float expectedNum = dist / IDEALLINESPACING;
 		int i = ((int)(expectedNum+1))-1;
-		Vector3 expSpacingVector = (end-start)/ ((float)i);
+		Vector3 expSpacingVector = (end-start)/i;
 
 		for ( int j = 0; j<i; j++)
 		{
@@ -94,7 +94,7 @@ public class ParseMap : MonoBehaviour
 		Vector3 p;
 		float u;
 		for (int i = 0; i < n; i++) {
-			u = n > 1 ? ((float)i)/(((float)n)-1f) : 0f;
+			u = n > 1 ? i/(n-1f) : 0f;
 			float uu = u * u;
 			float uuu = u * u * u;
 			p = (2 * uuu - 3 * uu + 1) * a  + (uuu - 2 * uu + u) * c + (-2 * uuu + 3 * uu ) * b + (uuu- uu) * d;

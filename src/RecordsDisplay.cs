@@ -150,8 +150,8 @@ public class RecordsDisplay : MonoBehaviour {
 		if (curModeViewing == 1) {
 			flipString = " (FLIP)";
 		}
-		suitenameText.GetComponent<TextMesh>().text = "LEVEL " + (levelnum+1).ToString() + flipString;
-		suitenameText.GetComponent<TextMesh>().color = tm.gGreen;
+		suitenameText.text = "LEVEL " + (levelnum+1).ToString() + flipString;
+		suitenameText.color = tm.gGreen;
 		suitenameText.gameObject.SetActive(true);
 	}
 	
