@@ -10,6 +10,6 @@ public class ClearDataButton : Button {
 	}
 	
 	protected override void GetClicked(){
-		mm.GoToMenu(3,true);
+		mm.GoToMenu(MenuMaster.MENU_CLEAR,true);
 	}
 }

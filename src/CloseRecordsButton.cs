@@ -14,6 +14,6 @@ public class CloseRecordsButton : Button {
 		// The records display is closed before the menu changes.
 		GameObject.Find("RecordsDisplay").GetComponent<RecordsDisplay>().CloseRecords();
 		
-		mm.GoToMenu(1,true);
+		mm.GoToMenu(MenuMaster.MENU_PLAY,true);
 	}
 }

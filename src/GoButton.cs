@@ -76,7 +76,7 @@ public class GoButton : Button
 			bestText.text = "BEST:";
 			UpdateDisplayedScore ();
 
-			mm.DisplayInstruction(1, 1f);
+			mm.DisplayInstruction(MenuMaster.INST_CHECKCOMPETISH, 1f);
 
 		}
 		if (showingRecord && curMode != tm.curMode)

@@ -15,7 +15,7 @@ public class GoogleMenuButton : Button
 	}
 	protected override void GetClicked ()
 	{
-		mm.GoToMenu (10, false);
+		mm.GoToMenu (MenuMaster.MENU_GOOGLE, false);
 	}
 
 

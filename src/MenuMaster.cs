@@ -48,8 +48,8 @@ public class MenuMaster : MonoBehaviour {
 			menu[n] = menuObjects[n].GetComponent<Menu>();
 			// Every menu starts parked below the screen and inactive, so the first GoToMenu slides
 			// or snaps it into place.
-			menuObjects[n].transform.position = new Vector3(0,-12.0f,0);
-			menu[n].dest = new Vector3(0,-12.0f,0);
+			menuObjects[n].transform.position = new Vector3(0,-HIDE_DISTANCE,0);
+			menu[n].dest = new Vector3(0,-HIDE_DISTANCE,0);
 			menuObjects[n].SetActive(false);
 		}
 
@@ -156,18 +156,18 @@ public class MenuMaster : MonoBehaviour {
 		while ( tm.sm.isInternetConnected == -1 ) {
 			yield return null;
 		}
-		GoToMenu(-1, true);
+		GoToMenu(MENU_NULL, true);
 		if ( tm.sm.isInternetConnected == 1 ) {
 			if ( !PlayerPrefs.HasKey("Username") ) {
-				GoToMenu(4, true);
+				GoToMenu(MENU_NAME, true);
 			} else {
 				// Resets the target menu below the screen first so the instant switch below does
 				// not start from a stale position.
-				menuObjects[tm.nextMenu].transform.position = new Vector3(0,-12.0f,0);
+				menuObjects[tm.nextMenu].transform.position = new Vector3(0,-HIDE_DISTANCE,0);
 				GoToMenu(tm.nextMenu, true);
 			}
 		} else {
-			GoToMenu(6, true);
+			GoToMenu(MENU_NOCONNECTION, true);
 		}
 		tm.stm.StartCoroutine(tm.stm.FlashStreamers());
 	}
@@ -361,7 +361,7 @@ public class MenuMaster : MonoBehaviour {
 		
 		// The current menu drops below while the title enters from above, the reverse of the
 		// normal slide.
-		menu[curMenu].dest = new Vector3(0,-12.0f,0);
+		menu[curMenu].dest = new Vector3(0,-HIDE_DISTANCE,0);
 		menuObjects[MENU_TITLE].transform.position = new Vector3(0,HIDE_DISTANCE,0);
 		menu[MENU_TITLE].dest = Vector3.zero;
 		menu[curMenu].reactivating = false;

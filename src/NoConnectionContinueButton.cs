@@ -13,6 +13,6 @@ public class NoConnectionContinueButton : Button
 	
 	protected override void GetClicked ()
 	{
-		mm.GoToMenu (0, true);
+		mm.GoToMenu (MenuMaster.MENU_TITLE, true);
 	}
 }

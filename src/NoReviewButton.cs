@@ -13,6 +13,6 @@ public class NoReviewButton : Button
 
 	protected override void GetClicked ()
 	{
-		mm.GoToMenu (1, true);
+		mm.GoToMenu (MenuMaster.MENU_PLAY, true);
 	}
 }

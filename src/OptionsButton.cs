@@ -10,6 +10,6 @@ public class OptionsButton : Button {
 
     protected override void GetClicked() {
         // Replaces the base click handling rather than calling it.
-        mm.GoToMenu(2, false);
+        mm.GoToMenu(MenuMaster.MENU_OPTIONS, false);
     }
 }

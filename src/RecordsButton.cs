@@ -22,7 +22,7 @@ public class RecordsButton : Button {
 	}
 
 	protected override void GetClicked () {
-		mm.SetInstructionState (0, true);
+		mm.SetInstructionState (MenuMaster.INST_PRESSSCORE, true);
 
 		// The flag flips on every click, before base.GetClicked runs.
 		if (tm.showRecords) {
@@ -31,6 +31,6 @@ public class RecordsButton : Button {
 			tm.showRecords = true;
 		}
 		base.GetClicked ();
-		mm.DisplayInstruction (1, 2f);
+		mm.DisplayInstruction (MenuMaster.INST_CHECKCOMPETISH, 2f);
 	}
 }

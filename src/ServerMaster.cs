@@ -201,7 +201,7 @@ public class ServerMaster : MonoBehaviour {
 				tm.DisplayMessage("THAT NAME\nALREADY EXISTS",3,new Vector3(0,-4,0));
 			}
 			else if (hs_post.error != null || hs_post.text != "1") {
-				tm.mm.GoToMenu(6,true); //LOCAL_NAME_ENTRY
+				tm.mm.GoToMenu(MenuMaster.MENU_NOCONNECTION,true);
 			}
 			//YEAH WE GOT THE DATA SON YEAH WE GOT THAT HATEFUL DATAAAAAAA WHOOOOOOO!!!!!! WHOOOOOOOO!!!!!!!!!!!!!!!!!!! (the time code took FOREVER to implement, argh).]
 			else {
@@ -211,7 +211,7 @@ public class ServerMaster : MonoBehaviour {
 			}
 		}
 		else {
-			tm.mm.GoToMenu(6,true); //LOCAL_NAME_ENTRY
+			tm.mm.GoToMenu(MenuMaster.MENU_NOCONNECTION,true);
 		}
 	}
 }

@@ -16,6 +16,6 @@ public class YesReviewButton : Button {
 		if (Application.platform == RuntimePlatform.IPhonePlayer) {
 			Application.OpenURL ("itms-apps://www.appstore.com/app/id0000000000");
 		}
-		mm.GoToMenu (1, true);
+		mm.GoToMenu (MenuMaster.MENU_PLAY, true);
 	}
 }
