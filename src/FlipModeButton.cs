@@ -8,7 +8,7 @@ public class FlipModeButton : Button {
         base.Start();
 
         // Selection mirrors the mode: 1 is flipped, 0 is normal.
-        if (tm.curMode == 1) {
+        if (tm.curMode == TitleMaster.MODE_FLIP) {
             isSelected = true;
         }
         else {
@@ -43,11 +43,11 @@ public class FlipModeButton : Button {
     protected override void GetClicked() {
         // While locked, a click does nothing, including the base click handling.
         if (!locked) {
-            if (tm.curMode == 0) {
-                tm.curMode = 1;
+            if (tm.curMode == TitleMaster.MODE_NORM) {
+                tm.curMode = TitleMaster.MODE_FLIP;
             }
             else {
-                tm.curMode = 0;
+                tm.curMode = TitleMaster.MODE_NORM;
             }
 
             // Stored in PlayerPrefs so the choice persists between sessions.

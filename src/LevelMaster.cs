@@ -40,8 +40,8 @@ public class LevelMaster : MonoBehaviour {
 
 		//level number display on login
 		showingLevelIntro = false;
-		// The intro and the level start only run when tm.currentStatus is 1.
-		if ( tm.currentStatus == 1)
+		// The intro and the level start only run in gameplay.
+		if ( tm.currentStatus == TitleMaster.STATUS_GAME)
 		{
 			StartCoroutine (ShowLevelNum ());
 		}
@@ -89,7 +89,7 @@ public class LevelMaster : MonoBehaviour {
 		yield return new WaitForSeconds (0.5f);
 		txm.color=tm.gGreen;
 		txmn.color=tm.gGreen;
-		if (tm.curMode == 1){
+		if (tm.curMode == TitleMaster.MODE_FLIP){
 			txm.text += "\n\n\n\nFLIP";
 			txm.lineSpacing -= 0.15f;
 			txm.transform.position += Vector3.down * .8f;
@@ -112,7 +112,7 @@ public class LevelMaster : MonoBehaviour {
 	public void StartLevel() {
 		colorIndex = 0;
 		unlockedSomethingThisAttempt = false;
-		if ( tm.currentStatus == 1)
+		if ( tm.currentStatus == TitleMaster.STATUS_GAME)
 		{
 			tm.StartCoroutine (tm.ResetScore ());
 			pc.StartLevel();
@@ -129,7 +129,7 @@ public class LevelMaster : MonoBehaviour {
 	{
 		// Keeps the map frozen and the prompt up until the screen is held. If the intro is still
 		// running when the touch comes, the intro's end restores the speed instead.
-		while (!Input.GetMouseButton(0) && tm.currentStatus == 1 ) {
+		while (!Input.GetMouseButton(0) && tm.currentStatus == TitleMaster.STATUS_GAME ) {
 			if (!tm.messageText.gameObject.activeInHierarchy && !showingLevelIntro) {
 				tm.DisplayMessage ("TOUCH HERE AND HOLD", -1f, new Vector3 (0.0f, -4.25f, 0.0f));
 			}

@@ -45,7 +45,7 @@ public class LevelNodeButton : NodeButton
 	protected override void TellTitleMasterIUnlockedNode(int which)
 	{
 		// A mode's level flags start at index 1 + mode*9. For example, mode 1, node 2 is flag 12.
-		int offset = tm.curMode * 9;
+		int offset = tm.curMode * TitleMaster.NUM_LEVELS;
 		tm.SetUnlockableState (1+which + offset, 1);
 		SelectNode (which, false);
 	}
@@ -54,19 +54,19 @@ public class LevelNodeButton : NodeButton
 		int firstBonusLevel = 10;
 		for (int i = 0; i < nodeCount; i++) 
 		{
-			int offset = tm.curMode * 9;
+			int offset = tm.curMode * TitleMaster.NUM_LEVELS;
 			if (tm.unlockableStates [1 + i + offset] == 1)
 				nodes [i].SetUnlock (true);
 			else
 				nodes [i].SetUnlock (false);
 
-			if (tm.curMode == 0)
+			if (tm.curMode == TitleMaster.MODE_NORM)
 			{
 				// A level flashes for a bonus only in mode 0, when its score is at least
 				// ToUnlockNext(i) and below twice that. For example, with a threshold of 100,
 				// scores from 100 to 199 flash.
-				if (tm.savedScores [i, 0] >= tm.ToUnlockNext (i) * 2
-				   || tm.savedScores [i, 0] < tm.ToUnlockNext (i))
+				if (tm.savedScores [i, TitleMaster.MODE_NORM] >= tm.ToUnlockNext (i) * 2
+				   || tm.savedScores [i, TitleMaster.MODE_NORM] < tm.ToUnlockNext (i))
 				{
 					nodes [i].SetBonusFlash (false);
 				}
@@ -121,7 +121,7 @@ public class LevelNodeButton : NodeButton
 
 	void SetFlipText()
 	{
-		if (tm.curMode == 0)
+		if (tm.curMode == TitleMaster.MODE_NORM)
 		{
 			bt.text = "SET\nLEVEL";
 			bt.fontSize = 60;

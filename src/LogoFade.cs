@@ -4,7 +4,7 @@ using UnityEngine;
 public class LogoFade : MonoBehaviour {
 	SpriteRenderer rend;
 	public TextMesh loadingText;
-	// Use this for initialization4
+	// Use this for initialization
 	void Start () {
 		loadingText.GetComponent<Renderer>().sortingLayerName = "AboveFader";
 		rend = GetComponent <SpriteRenderer>();
@@ -37,6 +37,6 @@ public class LogoFade : MonoBehaviour {
 		loadingText.color = Color.cyan;
 		// Loads scene 1 once the screen is black again; this is scene 0, which the purchase
 		// restart reloads.
-		Application.LoadLevel (1);
+		Application.LoadLevel (TitleMaster.SCENE_TITLE);
 	}
 }

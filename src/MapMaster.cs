@@ -377,7 +377,7 @@ public class MapMaster : MonoBehaviour {
 			cappedDeltaTime = 0.025f;
 		}
 		
-		if ( lm.tm.currentStatus == 1 ) {
+		if ( lm.tm.currentStatus == TitleMaster.STATUS_GAME ) {
 			nextSpawnPos -= cappedDeltaTime*lm.scrollSpeed;
 		}
 		

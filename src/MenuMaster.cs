@@ -95,8 +95,8 @@ public class MenuMaster : MonoBehaviour {
 	void CheckUnlockFlipMode () {
 		if ( tm.unlockableStates[33] == 0 ) {
 			int totalScore = 0;
-			for ( int u=0; u<9; u++ ) {
-				totalScore += tm.savedScores[u,0];
+			for ( int u=0; u<TitleMaster.NUM_LEVELS; u++ ) {
+				totalScore += tm.savedScores[u,TitleMaster.MODE_NORM];
 			}
 			
 			if ( totalScore > 2500 ) {

@@ -308,7 +308,7 @@ SetNodeLocks();
 				// active. This stops a press from another screen carrying over.
 				if (!Input.GetMouseButton (0))
 					touchedWhileActive = true;
-				if (tm.currentStatus == 0 && !mm.lockButtons && mm.curMenu == MenuMaster.MENU_PLAY && touchedWhileActive)
+				if (tm.currentStatus == TitleMaster.STATUS_TITLE && !mm.lockButtons && mm.curMenu == MenuMaster.MENU_PLAY && touchedWhileActive)
 				{
 					DetectNearbyTouch ();
 				}

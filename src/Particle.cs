@@ -341,7 +341,7 @@ public class Particle : MonoBehaviour {
 				//Color Updater
 				if(curColor != (baseColor + lm.colorIndex)%lm.colorLength){
 					SwitchColors();
-					if(tm.curMode == 1){
+					if(tm.curMode == TitleMaster.MODE_FLIP){
 						transform.position = new Vector3(-transform.position.x, transform.position.y);
 					}
 				}

@@ -44,10 +44,10 @@ public class PhraseHolder : MonoBehaviour {
 		count --;
 		// Fires only on reaching exactly 0.
 		if(count == 0){
-			if(tm.currentStatus == 1){
+			if(tm.currentStatus == TitleMaster.STATUS_GAME){
 				mm.SpawnNextPhrase();
 			}
-			if(tm.currentStatus == 2){
+			if(tm.currentStatus == TitleMaster.STATUS_TUTORIAL){
 				TutorialMaster tut = GameObject.Find("TutorialMaster").GetComponent<TutorialMaster>();
 				tut.CompletePhrase();
 			}

@@ -94,7 +94,7 @@ public class PlayerCross : MonoBehaviour {
 	//MISSING THE PHRASE.
 	public void Miss () {
 		//Do the super asshole special, or just lose, as normal.
-		if (tm.currentStatus == 2) {
+		if (tm.currentStatus == TitleMaster.STATUS_TUTORIAL) {
 			TutorialMaster tut = GameObject.Find("TutorialMaster").GetComponent<TutorialMaster>();
 			tut.PlayerMiss();
 		}
@@ -146,7 +146,7 @@ public class PlayerCross : MonoBehaviour {
 			if (hp > 0) {
 				//CHECK THAT MOUSE!
 				if (Input.GetMouseButton(0)) {
-					if (Camera.main.ScreenToWorldPoint(Input.mousePosition).y < -2 || tm.currentStatus != 2) {
+					if (Camera.main.ScreenToWorldPoint(Input.mousePosition).y < -2 || tm.currentStatus != TitleMaster.STATUS_TUTORIAL) {
 						xPos = Camera.main.ScreenToWorldPoint(Input.mousePosition).x;
 						//And make sure they're not in the other origin.
 						xPos = Mathf.Clamp(xPos,-(lm.screenWidth-radius),lm.screenWidth-radius);

@@ -138,7 +138,7 @@ public class RecordsDisplay : MonoBehaviour {
 		//Start with 1.
 		string final = "l" + (num+1).ToString();
 		//If we're in mode 2, add "f".
-		if (curModeViewing == 1) {
+		if (curModeViewing == TitleMaster.MODE_FLIP) {
 			final += "f";
 		}
 		//wakka wakka wak
@@ -147,7 +147,7 @@ public class RecordsDisplay : MonoBehaviour {
 	//HELPER FOR UPDATING LEVEL NAME
 	private void UpdateLevelNameDisplay(int levelnum) {
 		string flipString = null;
-		if (curModeViewing == 1) {
+		if (curModeViewing == TitleMaster.MODE_FLIP) {
 			flipString = " (FLIP)";
 		}
 		suitenameText.text = "LEVEL " + (levelnum+1).ToString() + flipString;

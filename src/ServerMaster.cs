@@ -59,7 +59,7 @@ public class ServerMaster : MonoBehaviour {
 	//Translator.
 	private string ConvertLevelName (int num) {
 		string final = "l" + (num+1).ToString();
-		if (tm.curMode == 1) {
+		if (tm.curMode == TitleMaster.MODE_FLIP) {
 			final += "f";
 		}
 		return final;

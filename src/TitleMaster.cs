@@ -804,7 +804,7 @@ public class TitleMaster : MonoBehaviour {
 		bool pressGoToGoDummy = false;
 		// A saved score of 0 on level 0 in normal mode means no level has been played yet; the
 		// prompt is decided now because currentStatus is overwritten below.
-		if (currentStatus == STATUS_TUTORIAL && savedScores[0, 0] == 0) { // first entry in tutorial; still awake for play button from tutorial
+		if (currentStatus == STATUS_TUTORIAL && savedScores[0, MODE_NORM] == 0) { // first entry in tutorial; still awake for play button from tutorial
 			pressGoToGoDummy = true;
 		}
 		

@@ -57,11 +57,11 @@ public class TutorialMaster : MonoBehaviour {
 		sound = GetComponent<AudioSource>();
 		
 		tm = GameObject.Find("TitleMaster").GetComponent<TitleMaster>();
-		// The mode is saved here and forced to 0 for the tutorial; Tutorial restores it when it
+		// The mode is saved here and forced to normal for the tutorial; Tutorial restores it when it
 		// finishes.
-		tm.currentStatus = 2; // tutorial!
+		tm.currentStatus = TitleMaster.STATUS_TUTORIAL; // tutorial!
 		curMode = tm.curMode;
-		tm.curMode = 0;
+		tm.curMode = TitleMaster.MODE_NORM;
 		
 		lm = GameObject.Find("LevelMaster").GetComponent<LevelMaster>();
 		lm.scrollSpeed = 2f;
