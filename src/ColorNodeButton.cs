@@ -11,7 +11,7 @@ public class ColorNodeButton : NodeButton {
 	
 	protected override bool ShouldIShow(){
 		// Slot 19 marks the colour selector as unlocked; slots 20 and up hold each node.
-		if(tm.unlockableStates[19] == 1)
+		if(tm.unlockableStates[TitleMaster.UL_COLORBUTTON] == TitleMaster.BS_UNLOCKED)
 			return true;
 		else
 			return false;
@@ -19,16 +19,16 @@ public class ColorNodeButton : NodeButton {
 	
 	protected override void GetUnlocked(){
 		base.GetUnlocked();
-		tm.SetUnlockableState(19,1);
+		tm.SetUnlockableState(TitleMaster.UL_COLORBUTTON,TitleMaster.BS_UNLOCKED);
 	}
 	
 	protected override void TellTitleMasterIUnlockedNode(int which){
-		tm.SetUnlockableState(20+which,1);
+		tm.SetUnlockableState(TitleMaster.UL_COLORNODE1+which,TitleMaster.BS_UNLOCKED);
 	}
 	
 	protected override void SetNodeLocks(){
 		for(int i = 0; i < nodeCount; i++){
-			if(tm.unlockableStates[20+i] == 1){
+			if(tm.unlockableStates[TitleMaster.UL_COLORNODE1+i] == TitleMaster.BS_UNLOCKED){
 				nodes[i].SetUnlock(true);
 			}else{
 				nodes[i].SetUnlock(false);

@@ -24,7 +24,7 @@ public class FlipModeButton : Button {
         locked = false;
 
         //ONLY IF IT'S NOT UNLOCKED
-        if (tm.unlockableStates[33] != 1) {
+        if (tm.unlockableStates[TitleMaster.UL_FLIPMODEBUTTON] != TitleMaster.BS_UNLOCKED) {
             locked = true;
             ShowSelf(false);
         }
@@ -36,7 +36,7 @@ public class FlipModeButton : Button {
         base.GetUnlocked();
 
         //UNLOCK FLIP
-        tm.SetUnlockableState(33, 1);
+        tm.SetUnlockableState(TitleMaster.UL_FLIPMODEBUTTON, TitleMaster.BS_UNLOCKED);
         locked = false;
     }
 

@@ -30,7 +30,7 @@ public class LevelNodeButton : NodeButton
 	protected override bool ShouldIShow ()
 	{
 		// level select is 0, that simple.
-		if (tm.unlockableStates [0] == 1)
+		if (tm.unlockableStates [TitleMaster.UL_LEVELBUTTON] == TitleMaster.BS_UNLOCKED)
 			return true;
 		return false;
 	}
@@ -38,7 +38,7 @@ public class LevelNodeButton : NodeButton
 	protected override void GetUnlocked ()
 	{
 		base.GetUnlocked ();
-		tm.SetUnlockableState (0, 1);
+		tm.SetUnlockableState (TitleMaster.UL_LEVELBUTTON, TitleMaster.BS_UNLOCKED);
 	}
 
 
@@ -46,7 +46,7 @@ public class LevelNodeButton : NodeButton
 	{
 		// A mode's level flags start at index 1 + mode*9. For example, mode 1, node 2 is flag 12.
 		int offset = tm.curMode * TitleMaster.NUM_LEVELS;
-		tm.SetUnlockableState (1+which + offset, 1);
+		tm.SetUnlockableState (TitleMaster.UL_LEVELNODE1+which + offset, TitleMaster.BS_UNLOCKED);
 		SelectNode (which, false);
 	}
 	protected override void SetNodeLocks()
@@ -55,7 +55,7 @@ public class LevelNodeButton : NodeButton
 		for (int i = 0; i < nodeCount; i++) 
 		{
 			int offset = tm.curMode * TitleMaster.NUM_LEVELS;
-			if (tm.unlockableStates [1 + i + offset] == 1)
+			if (tm.unlockableStates [TitleMaster.UL_LEVELNODE1 + i + offset] == TitleMaster.BS_UNLOCKED)
 				nodes [i].SetUnlock (true);
 			else
 				nodes [i].SetUnlock (false);
@@ -86,7 +86,7 @@ public class LevelNodeButton : NodeButton
 		}
 		// Teases only the lowest flashing level, and only once flag 3 is set. 10 means no level
 		// flashes.
-		if (firstBonusLevel < 10 && tm.unlockableStates[3] == 1)
+		if (firstBonusLevel < 10 && tm.unlockableStates[TitleMaster.UL_LEVELNODE3] == TitleMaster.BS_UNLOCKED)
 			StartCoroutine (TeaseBonus (firstBonusLevel));
 	}
 

@@ -93,14 +93,14 @@ public class MenuMaster : MonoBehaviour {
 	}
 	
 	void CheckUnlockFlipMode () {
-		if ( tm.unlockableStates[33] == 0 ) {
+		if ( tm.unlockableStates[TitleMaster.UL_FLIPMODEBUTTON] == TitleMaster.BS_LOCKED ) {
 			int totalScore = 0;
 			for ( int u=0; u<TitleMaster.NUM_LEVELS; u++ ) {
 				totalScore += tm.savedScores[u,TitleMaster.MODE_NORM];
 			}
 			
 			if ( totalScore > 2500 ) {
-				tm.unlockableStates[33] = 2;
+				tm.unlockableStates[TitleMaster.UL_FLIPMODEBUTTON] = TitleMaster.BS_TOUNLOCK;
 			}
 		}
 	}
@@ -195,7 +195,7 @@ public class MenuMaster : MonoBehaviour {
 				bool hasAnythingBeenUnlocked = false;
 				
 				for ( int n=0; n<tm.unlockableStates.Length; n++ ) {
-					if ( tm.unlockableStates[n] == 2 ) {
+					if ( tm.unlockableStates[n] == TitleMaster.BS_TOUNLOCK ) {
 						hasAnythingBeenUnlocked = true;
 					}
 				}
@@ -216,44 +216,44 @@ public class MenuMaster : MonoBehaviour {
 		float delayTime = startDelay;
 		
 		for ( int n=0; n<tm.unlockableStates.Length; n++ ) {
-			if ( tm.unlockableStates[n] == 2 ) {
+			if ( tm.unlockableStates[n] == TitleMaster.BS_TOUNLOCK ) {
 
 				switch ( n ) {
-					case 0 :
+					case TitleMaster.UL_LEVELBUTTON:
 						GameObject.Find ("LevelNodeButton").GetComponent<Button>().GetUnlockedWithDelay(delayTime);
 						break;
-					case 19 :
+					case TitleMaster.UL_COLORBUTTON:
 						GameObject.Find ("ColorNodeButton").GetComponent<Button>().GetUnlockedWithDelay(delayTime);
 						break;
-					case 26 :
+					case TitleMaster.UL_MUSICBUTTON:
 						GameObject.Find ("MusicNodeButton").GetComponent<Button>().GetUnlockedWithDelay(delayTime);
 						break;
-					case 32:
+					case TitleMaster.UL_RECORDSBUTTON:
 						GameObject.Find ("RecordsButton").GetComponent<Button>().GetUnlockedWithDelay(delayTime);
 						break;
-					case 33:
+					case TitleMaster.UL_FLIPMODEBUTTON:
 						GameObject.Find ("FlipModeButton").GetComponent<Button>().GetUnlockedWithDelay(delayTime);
 						break;
 				}
 				
 				// Indices 1 to 9 and 10 to 18 both map onto level nodes 0 to 8.
-				if ( n > 0 && n < 10 ) {
-					GameObject.Find ("LevelNodeButton").GetComponent<LevelNodeButton>().UnlockNode ( n-1, delayTime );
+				if ( n > TitleMaster.UL_LEVELBUTTON && n < TitleMaster.UL_FLIPNODE1 ) {
+					GameObject.Find ("LevelNodeButton").GetComponent<LevelNodeButton>().UnlockNode ( n-TitleMaster.UL_LEVELNODE1, delayTime );
 					delayTime ++;
 				}
 				
-				if ( n >= 10 && n <= 18 ) {
-					GameObject.Find ("LevelNodeButton").GetComponent<LevelNodeButton>().UnlockNode ( n-10, delayTime );
+				if ( n >= TitleMaster.UL_FLIPNODE1 && n <= TitleMaster.UL_FLIPNODE9 ) {
+					GameObject.Find ("LevelNodeButton").GetComponent<LevelNodeButton>().UnlockNode ( n-TitleMaster.UL_FLIPNODE1, delayTime );
 					delayTime ++;
 				}
 				
-				if ( n > 19 && n < 26 ) {
-					GameObject.Find ("ColorNodeButton").GetComponent<ColorNodeButton>().UnlockNode ( n-20, delayTime );
+				if ( n > TitleMaster.UL_COLORBUTTON && n < TitleMaster.UL_MUSICBUTTON ) {
+					GameObject.Find ("ColorNodeButton").GetComponent<ColorNodeButton>().UnlockNode ( n-TitleMaster.UL_COLORNODE1, delayTime );
 					delayTime ++;
 				}
 				
-				if ( n > 26 && n < 32 ) {
-					GameObject.Find ("MusicNodeButton").GetComponent<MusicNodeButton>().UnlockNode ( n-27, delayTime );
+				if ( n > TitleMaster.UL_MUSICBUTTON && n < TitleMaster.UL_RECORDSBUTTON ) {
+					GameObject.Find ("MusicNodeButton").GetComponent<MusicNodeButton>().UnlockNode ( n-TitleMaster.UL_MUSICNODE1, delayTime );
 					delayTime ++;
 				}
 				
@@ -268,13 +268,13 @@ public class MenuMaster : MonoBehaviour {
 			StartCoroutine(LockButtonsCoroutine(delayTime));
 		}
 		
-		if ( tm.unlockableStates[3] == 2 ) {
+		if ( tm.unlockableStates[TitleMaster.UL_LEVELNODE3] == TitleMaster.BS_TOUNLOCK ) {
 			DisplayInstruction(INST_PRESSSCORE, 5.0f);
 		}
 		
 		// The bonus tip appears only while the colour and music nodes are still locked.
-		if ( tm.unlockableStates[4] == 2 && 
-			tm.unlockableStates[19] == 0 && tm.unlockableStates[26] == 0 ) {
+		if ( tm.unlockableStates[TitleMaster.UL_LEVELNODE4] == TitleMaster.BS_TOUNLOCK && 
+			tm.unlockableStates[TitleMaster.UL_COLORBUTTON] == TitleMaster.BS_LOCKED && tm.unlockableStates[TitleMaster.UL_MUSICBUTTON] == TitleMaster.BS_LOCKED ) {
 			DisplayInstruction(INST_BONUSES, 5.0f);
 		}
 	} // QueueUnlocking

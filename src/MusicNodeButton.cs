@@ -14,7 +14,7 @@ public class MusicNodeButton : NodeButton
 
 	protected override bool ShouldIShow ()
 	{
-		if (tm.unlockableStates [26] == 1)
+		if (tm.unlockableStates [TitleMaster.UL_MUSICBUTTON] == TitleMaster.BS_UNLOCKED)
 			return true;
 		return false;
 	}
@@ -22,18 +22,18 @@ public class MusicNodeButton : NodeButton
 	protected override void GetUnlocked ()
 	{
 		base.GetUnlocked ();
-		tm.SetUnlockableState (26, 1);
+		tm.SetUnlockableState (TitleMaster.UL_MUSICBUTTON, TitleMaster.BS_UNLOCKED);
 	}
 
 	protected override void TellTitleMasterIUnlockedNode(int which)
 	{
-		tm.SetUnlockableState (27+ which, 1);
+		tm.SetUnlockableState (TitleMaster.UL_MUSICNODE1+ which, TitleMaster.BS_UNLOCKED);
 	}
 	protected override void SetNodeLocks()
 	{
 		for (int i = 0; i < nodeCount; i++)
 		{
-			if (tm.unlockableStates [27 + i] == 1)
+			if (tm.unlockableStates [TitleMaster.UL_MUSICNODE1 + i] == TitleMaster.BS_UNLOCKED)
 				nodes [i].SetUnlock (true);
 			else
 				nodes [i].SetUnlock (false);

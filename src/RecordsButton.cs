@@ -9,7 +9,7 @@ public class RecordsButton : Button {
 
 		// Unlockable slot 32 holds this button's state. The button stays hidden until the slot is
 		// 1.
-		if (tm.unlockableStates [32] != 1) {
+		if (tm.unlockableStates [TitleMaster.UL_RECORDSBUTTON] != TitleMaster.BS_UNLOCKED) {
 			ShowSelf(false);
 		}
 	}
@@ -18,7 +18,7 @@ public class RecordsButton : Button {
 		base.GetUnlocked ();
 
 		// Saves the unlock so Start shows the button on later runs.
-		tm.SetUnlockableState (32, 1);
+		tm.SetUnlockableState (TitleMaster.UL_RECORDSBUTTON, TitleMaster.BS_UNLOCKED);
 	}
 
 	protected override void GetClicked () {

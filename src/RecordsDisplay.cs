@@ -179,7 +179,7 @@ public class RecordsDisplay : MonoBehaviour {
 		curLevelViewing += direction;
 		int maxMode = 0;
 		//If we're all the way in mode 2, let the choosing be there!
-		if (tm.unlockableStates[33] == 1) {
+		if (tm.unlockableStates[TitleMaster.UL_FLIPMODEBUTTON] == TitleMaster.BS_UNLOCKED) {
 			maxMode = 1;
 		}
 		//Flip back around.

@@ -40,7 +40,7 @@ public class RetryButton : Button {
 			justUnlocked = true;
 			SetToShowAd (false);
 
-			if (tm.unlockableStates [0] != 1) {
+			if (tm.unlockableStates [TitleMaster.UL_LEVELBUTTON] != TitleMaster.BS_UNLOCKED) {
 				gameObject.SetActive (false);
 			}
 		} else {

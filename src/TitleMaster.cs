@@ -350,7 +350,7 @@ public class TitleMaster : MonoBehaviour {
 		for (int i = 0; i < unlockableStates.Length; i++) {
 			// Any state of BS_UNLOCKED or BS_TOUNLOCK counts, so achievements are reported again
 			// for everything already earned; indexes without a case are ignored.
-			if (unlockableStates[i] >= 1) {
+			if (unlockableStates[i] >= BS_UNLOCKED) {
 				SetAchievement(i); // sets as complete if complete.
 			}
 		}
