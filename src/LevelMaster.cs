@@ -62,8 +62,8 @@ public class LevelMaster : MonoBehaviour {
 		screenWidth = Camera.main.orthographicSize * .5625f;//calculated idealistically
 		streamWidth = screenWidth-.9f;
 		colorLength = 2;
-		sound [1].pitch = 1.0f * mum.pitchShift;
-		sound [0].volume = 0.25f;
+		sound [SOUND_FANFARE].pitch = 1.0f * mum.pitchShift;
+		sound [SOUND_SWITCH].volume = 0.25f;
 
 	}
 

@@ -154,22 +154,22 @@ public class ParseMap : MonoBehaviour
 						g[game] = new Vector3 ((x-5)*XSPACE, y * YSPACE);
 
 						if ( cur == C_WHITE_FULL)
-							gtype[game] = 1;
+							gtype[game] = TYPE_LINE;
 						if ( cur == C_WHITE_HALF)
-							gtype[game] = 0;
+							gtype[game] = TYPE_SINGLE;
 						if ( cur == C_WHITE_QRTR)
-							gtype[game] = 2;
+							gtype[game] = TYPE_CURVE;
 
 						game++;
 					}
 					//game particle sector definer
 					else if ( cur == C_BLUE_FULL )
 					{
-						gtype[game] = 3;
+						gtype[game] = TYPE_ENDSECTOR;
 						g[game] = new Vector3 ((x-5)*XSPACE, y * YSPACE);
 						game++;
 
-						type[works] = 3;
+						type[works] = TYPE_ENDSECTOR;
 						w[works] = new Vector3 ((x-5)*XSPACE, y * YSPACE);
 						col[works] = 0;
 						works++;
@@ -181,33 +181,33 @@ public class ParseMap : MonoBehaviour
 
 						if ( cur == C_RED_FULL)
 						{
-							type[works] = 1;
-							col[works] = 1;
+							type[works] = TYPE_LINE;
+							col[works] = COLOR_RED;
 						}
 						if ( cur == C_RED_HALF)
 						{
-							type[works] = 0;
-							col[works] = 1;
+							type[works] = TYPE_SINGLE;
+							col[works] = COLOR_RED;
 						}
 						if ( cur == C_RED_TINT)
 						{
-							type[works] = 2;
-							col[works] = 1;
+							type[works] = TYPE_CURVE;
+							col[works] = COLOR_RED;
 						}
 						if ( cur == C_GREEN_FULL)
 						{
-							type[works] = 1;
-							col[works] = 0;
+							type[works] = TYPE_LINE;
+							col[works] = COLOR_GREEN;
 						}
 						if ( cur == C_GREEN_HALF)
 						{
-							type[works] = 0;
-							col[works] = 0;
+							type[works] = TYPE_SINGLE;
+							col[works] = COLOR_GREEN;
 						}
 						if ( cur == C_GREEN_TINT)
 						{
-							type[works] = 2;
-							col[works] = 0;
+							type[works] = TYPE_CURVE;
+							col[works] = COLOR_GREEN;
 						}
 
 						works++;

@@ -352,8 +352,8 @@ public class Particle : MonoBehaviour {
 					GoHome();
 				}
 
-				if(transform.position.y - radius < -2.75f + pc.radius){	//if the position - rad is lower than the cross height + rad, then
-					if(transform.position.y + radius > -2.75f - pc.radius){	//and if the position + rad is higher than crossheight - radius, then
+				if(transform.position.y - radius < PlayerCross.YPOS + pc.radius){	//if the position - rad is lower than the cross height + rad, then
+					if(transform.position.y + radius > PlayerCross.YPOS - pc.radius){	//and if the position + rad is higher than crossheight - radius, then
 						if( (transform.position.x - radius >= pc.leftEdge && transform.position.x - radius <= pc.rightEdge) //and if the particle's left edge is in the cross area OR
 						 || (transform.position.x + radius >= pc.leftEdge && transform.position.x + radius <= pc.rightEdge) // the particle's right edge is in the cross area OR
 						 || (transform.position.x - radius <= pc.leftEdge && transform.position.x + radius >= pc.rightEdge)){ //the particle's edges contain the cross
@@ -364,7 +364,7 @@ public class Particle : MonoBehaviour {
 
 				// A miss counts only once the token's top edge is FALL_CLEMENCY below the cross's
 				// lower edge.
-				if(transform.position.y + radius + FALL_CLEMENCY < -2.75f - pc.radius){
+				if(transform.position.y + radius + FALL_CLEMENCY < PlayerCross.YPOS - pc.radius){
 					collected = true;
 					
 					if(isNegatron){

@@ -184,10 +184,10 @@ public class RecordsDisplay : MonoBehaviour {
 		}
 		//Flip back around.
 		if (curLevelViewing < 0) {
-			curLevelViewing = (maxMode == 1 ? 8 : 8);
+			curLevelViewing = TitleMaster.NUM_LEVELS - 1;
 			curModeViewing = maxMode - curModeViewing;
 		}
-		if (curLevelViewing == ((maxMode == 1 ? 9 : 9))) {
+		if (curLevelViewing == TitleMaster.NUM_LEVELS) {
 			curLevelViewing = 0;
 			curModeViewing = maxMode - curModeViewing;
 		}

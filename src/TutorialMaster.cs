@@ -213,12 +213,12 @@ public class TutorialMaster : MonoBehaviour {
 	IEnumerator ProceedWithPause(float pause){
 		tm.DisplayMessage("OK!",1f,new Vector3(0f,2.4f,0f),.15f);
 		yield return new WaitForSeconds(pause);
-		if(Input.GetMouseButton(0) == false && step <= 6){
+		if(Input.GetMouseButton(0) == false && step <= STEP_GETBONUS){
 			touchHere.SetActive(true);
 		}else{
 			touchHere.SetActive(false);
 		}
-		while(Input.GetMouseButton(0) == false && step <= 6){
+		while(Input.GetMouseButton(0) == false && step <= STEP_GETBONUS){
 			yield return null;
 		}
 		proceed = true;
@@ -274,7 +274,7 @@ public class TutorialMaster : MonoBehaviour {
 		}
 		// During step 2, touching above y=-3 (outside the box) stops the scroll. cachedMessage
 		// brings the step's message back once the finger returns or lifts.
-		if(step == 2 && !readyToProceed){
+		if(step == STEP_CATCHPARTICLE && !readyToProceed){
 			if(Input.GetMouseButton(0) && Camera.main.ScreenToWorldPoint(Input.mousePosition).y > -3f){
 				if(!stoppedForBadYPos){
 					cachedMessage = tm.messageText.text;
